@@ -294,6 +294,10 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
         public string Token { get; set; }
     }
 
+    public class SalesforceSoapLogin : SalesforceCredentials {
+        public string SoapUrl { get; set; }
+    }
+
     public class SalesforceGetInfoRequest : SalesforceSoapLogin {
     }
 
