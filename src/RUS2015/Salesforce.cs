@@ -337,7 +337,9 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
         }
 
         protected override IEnumerable<object> DatasourceReadNextData(int Portion) {
-            return ReadNextDataFromSalesforceObject(Portion, DatasourceFields);
+            var portion = ReadNextDataFromSalesforceObject(Portion, DatasourceFields);
+            if (FinishedReadingEndpoint) { FinishedReading = true; }
+            return portion;
         }
 
         protected override void DatasourceFinalize() {
