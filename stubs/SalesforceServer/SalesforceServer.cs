@@ -90,40 +90,38 @@ namespace SalesforceServer {
 
         XElement Answer(XElement call, string sessionId, Uri url) {
             string Arg(string name) { return (string)call.Elements().FirstOrDefault(e => e.Name.LocalName == name); }
-            lock (_sessions) {
-                if (call.Name.LocalName == "login") {
-                    if (!_org.Users.Any(u => u.UserName == Arg("username") && u.Password + u.Token == Arg("password"))) {
-                        throw new SoapFault("INVALID_LOGIN", "Invalid username, password, security token; or user locked out.");
+            if (call.Name.LocalName == "login") {
+                if (!_org.Users.Any(u => u.UserName == Arg("username") && u.Password + u.Token == Arg("password"))) {
+                    throw new SoapFault("INVALID_LOGIN", "Invalid username, password, security token; or user locked out.");
+                }
+                var session = Guid.NewGuid().ToString("N");
+                _sessions.Add(session);
+                return Result(new XElement(P + "serverUrl", url.GetLeftPart(UriPartial.Path)), new XElement(P + "sessionId", session));
+            }
+            if (sessionId == null || !_sessions.Contains(sessionId)) {
+                throw new SoapFault("INVALID_SESSION_ID", "Invalid Session ID found in SessionHeader: Illegal Session");
+            }
+            switch (call.Name.LocalName) {
+                case "logout":
+                    _sessions.Remove(sessionId);
+                    return null;
+                case "describeGlobal":
+                    return Result(_org.Objects.Select(o => new XElement(P + "sobjects",
+                        new XElement(P + "name", o.Name), new XElement(P + "queryable", o.Queryable ? "true" : "false"))));
+                case "describeSObject":
+                    var described = Find(Arg("sObjectType"), false);
+                    return Result(described.Fields.Select(f => new XElement(P + "fields", new XElement(P + "name", f.Name), new XElement(P + "type", f.Type))),
+                        new XElement(P + "name", described.Name));
+                case "query":
+                    return Query(Arg("queryString"));
+                case "queryMore":
+                    Tuple<SObjectData, FieldData[], int> rest;
+                    if (!_locators.TryGetValue(Arg("queryLocator") ?? "", out rest)) {
+                        throw new SoapFault("INVALID_QUERY_LOCATOR", "invalid query locator");
                     }
-                    var session = Guid.NewGuid().ToString("N");
-                    _sessions.Add(session);
-                    return Result(new XElement(P + "serverUrl", url.GetLeftPart(UriPartial.Path)), new XElement(P + "sessionId", session));
-                }
-                if (sessionId == null || !_sessions.Contains(sessionId)) {
-                    throw new SoapFault("INVALID_SESSION_ID", "Invalid Session ID found in SessionHeader: Illegal Session");
-                }
-                switch (call.Name.LocalName) {
-                    case "logout":
-                        _sessions.Remove(sessionId);
-                        return null;
-                    case "describeGlobal":
-                        return Result(_org.Objects.Select(o => new XElement(P + "sobjects",
-                            new XElement(P + "name", o.Name), new XElement(P + "queryable", o.Queryable ? "true" : "false"))));
-                    case "describeSObject":
-                        var described = Find(Arg("sObjectType"), false);
-                        return Result(described.Fields.Select(f => new XElement(P + "fields", new XElement(P + "name", f.Name), new XElement(P + "type", f.Type))),
-                            new XElement(P + "name", described.Name));
-                    case "query":
-                        return Query(Arg("queryString"));
-                    case "queryMore":
-                        Tuple<SObjectData, FieldData[], int> rest;
-                        if (Arg("queryLocator") == null || !_locators.TryGetValue(Arg("queryLocator"), out rest)) {
-                            throw new SoapFault("INVALID_QUERY_LOCATOR", "invalid query locator");
-                        }
-                        return Batch(rest.Item1, rest.Item2, rest.Item3);
-                    default:
-                        throw new SoapFault("INVALID_OPERATION", "No operation available for request " + call.Name.LocalName);
-                }
+                    return Batch(rest.Item1, rest.Item2, rest.Item3);
+                default:
+                    throw new SoapFault("INVALID_OPERATION", "No operation available for request " + call.Name.LocalName);
             }
         }
 
@@ -151,7 +149,7 @@ namespace SalesforceServer {
                 if (names.Length > 1) {
                     throw new SoapFault("MALFORMED_QUERY", "COUNT() must be the only element in the select list");
                 }
-                return Result(new XElement(P + "done", "true"), new XElement(P + "queryLocator", new XAttribute(Xsi + "nil", "true")),
+                return Result(new XElement(P + "done", "true"), Element(P + "queryLocator", null),
                     new XElement(P + "size", queried.Records.Count));
             }
             var fields = names.Select(n => queried.Fields.FirstOrDefault(f => string.Equals(f.Name, n, StringComparison.OrdinalIgnoreCase))
@@ -169,7 +167,7 @@ namespace SalesforceServer {
                 _locators[locator] = Tuple.Create(queried, fields, next);
             }
             return Result(new XElement(P + "done", done ? "true" : "false"),
-                new XElement(P + "queryLocator", locator == null ? (object)new XAttribute(Xsi + "nil", "true") : locator),
+                Element(P + "queryLocator", locator),
                 records.Select(r => new XElement(P + "records", new XElement(Sf + "type", queried.Name), Value(r, "Id"),
                     fields.Select(f => Value(r, f.Name)))),
                 new XElement(P + "size", queried.Records.Count));
@@ -177,8 +175,13 @@ namespace SalesforceServer {
 
         static XElement Value(Dictionary<string, string> record, string field) {
             string value;
-            return record.TryGetValue(field, out value) && !string.IsNullOrEmpty(value)
-                ? new XElement(Sf + field, value) : new XElement(Sf + field, new XAttribute(Xsi + "nil", "true"));
+            record.TryGetValue(field, out value);
+            return Element(Sf + field, value);
+        }
+
+        // An empty value goes on the wire as xsi:nil="true".
+        static XElement Element(XName name, string value) {
+            return string.IsNullOrEmpty(value) ? new XElement(name, new XAttribute(Xsi + "nil", "true")) : new XElement(name, value);
         }
 
         public static void Main(string[] args) {
