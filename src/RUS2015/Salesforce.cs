@@ -23,7 +23,6 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
 
         protected void Login(string UserName, string Password, string Token, string SoapUrl = null) {
             try {
-                LoginResult loginResult = null;
                 if (UserName == null) { throw new ArgumentNullException("UserName"); }
                 if (Password == null) { throw new ArgumentNullException("Password"); }
                 if (Token == null) { throw new ArgumentNullException("Token"); }
@@ -38,7 +37,7 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
                 fireLog(DatasourceLogLevel.Notice, "Set SforceService url: " + _service.Url);
                 fireProgressInfo("Sign in to Salesforce API");
                 // The API expects the security token appended directly to the password.
-                loginResult = _service.login(UserName, Password + Token);
+                var loginResult = _service.login(UserName, Password + Token);
                 //In SF1 environment login doesn't set the URL, so we have to do it manually
                 _service.Url = loginResult.serverUrl;
                 fireLog(DatasourceLogLevel.Debug, "Current Service.Url: " + _service.Url);
@@ -121,9 +120,7 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
                 throw new ArgumentException("Invalid SObject name.", "SObjectName");
             }
             // COUNT() returns no rows; the total arrives in size.
-            var qr = string.Format("select COUNT() from {0}", SObjectName);
-            var qRes = _service.query(qr);
-            return qRes.size;
+            return _service.query(string.Format("select COUNT() from {0}", SObjectName)).size;
         }
 
         protected IEnumerable<DatasourceField> InitializeSalesforceObject(string SObjectName, IEnumerable<DatasourceField> DatasourceFields = null) {
