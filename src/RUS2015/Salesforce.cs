@@ -303,8 +303,8 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
         SalesforceSettings _settings;
 
         protected override object DatasourceGetInfo(string JsonDatasourceGetInfoRequest) {
-            SalesforceGetInfoRequest ldci = JsonConvert.DeserializeObject<SalesforceGetInfoRequest>(JsonDatasourceGetInfoRequest);
-            Login(ldci.UserName, ldci.Password, ldci.Token, ldci.SoapUrl);
+            SalesforceGetInfoRequest request = JsonConvert.DeserializeObject<SalesforceGetInfoRequest>(JsonDatasourceGetInfoRequest);
+            Login(request.UserName, request.Password, request.Token, request.SoapUrl);
             return GetSalesforceObjects();
         }
 
@@ -334,9 +334,9 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
         }
 
         protected override IEnumerable<object> DatasourceReadNextData(int Portion) {
-            var portion = ReadNextDataFromSalesforceObject(Portion, DatasourceFields);
+            var records = ReadNextDataFromSalesforceObject(Portion, DatasourceFields);
             if (FinishedReadingEndpoint) { FinishedReading = true; }
-            return portion;
+            return records;
         }
 
         protected override void DatasourceFinalize() {
