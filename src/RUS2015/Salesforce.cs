@@ -174,7 +174,7 @@ namespace BravaLor.Datasources.Salesforce.RUS2015 {
                         break;
                     }
                     fireLog(DatasourceLogLevel.Debug, "More from query result.");
-                    // retrieve the next ons
+                    // retrieve the next ones
                     _queryResult = _service.queryMore(_queryResult.queryLocator);
                 } else {
                     fireLog(DatasourceLogLevel.Warning, "Query result returned null, finished downloading.");
